@@ -1,0 +1,82 @@
+namespace Autodesk.SteelConnections.ASIFC.Converters
+{
+    public static class ObjectPlacementConverter
+    {
+        public static Autodesk.Revit.DB.IFC.IFCAnyHandle ToIFCAnyHandle(this IFC2X3.IfcObjectPlacement placement)
+        {
+            Autodesk.Revit.DB.IFC.IFCAnyHandle ifcAnyHandle;
+
+            ifcAnyHandle = ASExporter.GetHandleFromCache(placement.EIN);
+            if (ifcAnyHandle != null)
+                return ifcAnyHandle;
+
+            if (placement is IFC2X3.IfcGridPlacement p1)
+            {
+                return ToIFCAnyHandle(p1);
+            }
+
+            if (placement is IFC2X3.IfcLocalPlacement p)
+            {
+                return ToIFCAnyHandle(p);
+            }
+
+            ifcAnyHandle = Revit.IFC.Common.Utility.IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcObjectPlacement);
+            ASExporter.RegisterToCache(placement.EIN, ifcAnyHandle);
+
+            return ifcAnyHandle;
+        }
+
+        public static Autodesk.Revit.DB.IFC.IFCAnyHandle ToIFCAnyHandle(this IFC2X3.IfcGridPlacement placement)
+        {
+            Autodesk.Revit.DB.IFC.IFCAnyHandle ifcAnyHandle;
+
+            ifcAnyHandle = ASExporter.GetHandleFromCache(placement.EIN);
+            if (ifcAnyHandle != null)
+                return ifcAnyHandle;
+
+            ifcAnyHandle = Revit.IFC.Common.Utility.IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcGridPlacement);
+            if (placement.PlacementLocation is not null)
+            {
+                var val = placement.PlacementLocation.ToIFCAnyHandle();
+                if (!Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
+                    Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "PlacementLocation", val);
+            }
+
+            if (placement.PlacementRefDirection is not null)
+            {
+                var val = placement.PlacementRefDirection.ToIFCAnyHandle();
+                if (!Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
+                    Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "PlacementRefDirection", val);
+            }
+
+            ASExporter.RegisterToCache(placement.EIN, ifcAnyHandle);
+
+            return ifcAnyHandle;
+        }
+
+        public static Autodesk.Revit.DB.IFC.IFCAnyHandle ToIFCAnyHandle(this IFC2X3.IfcLocalPlacement placement)
+        {
+            Autodesk.Revit.DB.IFC.IFCAnyHandle ifcAnyHandle;
+
+            ifcAnyHandle = ASExporter.GetHandleFromCache(placement.EIN);
+            if (ifcAnyHandle != null)
+                return ifcAnyHandle;
+
+            ifcAnyHandle = Revit.IFC.Common.Utility.IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcLocalPlacement);
+            if (placement.PlacementRelTo is not null)
+            {
+                var val = placement.PlacementRelTo.ToIFCAnyHandle();
+                if (!Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
+                    Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "PlacementRelTo", val);
+            }
+
+            {
+                var val = placement.RelativePlacement.ToIFCAnyHandle();
+                if (!Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
+                    Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "RelativePlacement", val);
+            }
+            ASExporter.RegisterToCache(placement.EIN, ifcAnyHandle);
+            return ifcAnyHandle;
+        }
+    }
+}
