@@ -20,7 +20,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
                 return ToIFCAnyHandle(p);
             }
 
-            ifcAnyHandle = Revit.IFC.Common.Utility.IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcObjectPlacement);
+            ifcAnyHandle = global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcObjectPlacement);
             ASExporter.RegisterToCache(placement.EIN, ifcAnyHandle);
 
             return ifcAnyHandle;
@@ -34,19 +34,19 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             if (ifcAnyHandle != null)
                 return ifcAnyHandle;
 
-            ifcAnyHandle = Revit.IFC.Common.Utility.IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcGridPlacement);
+            ifcAnyHandle = global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcGridPlacement);
             if (placement.PlacementLocation is not null)
             {
                 var val = placement.PlacementLocation.ToIFCAnyHandle();
-                if (!Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
-                    Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "PlacementLocation", val);
+                if (!global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
+                    global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "PlacementLocation", val);
             }
 
             if (placement.PlacementRefDirection is not null)
             {
                 var val = placement.PlacementRefDirection.ToIFCAnyHandle();
-                if (!Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
-                    Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "PlacementRefDirection", val);
+                if (!global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
+                    global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "PlacementRefDirection", val);
             }
 
             ASExporter.RegisterToCache(placement.EIN, ifcAnyHandle);
@@ -62,18 +62,18 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             if (ifcAnyHandle != null)
                 return ifcAnyHandle;
 
-            ifcAnyHandle = Revit.IFC.Common.Utility.IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcLocalPlacement);
+            ifcAnyHandle = global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcLocalPlacement);
             if (placement.PlacementRelTo is not null)
             {
                 var val = placement.PlacementRelTo.ToIFCAnyHandle();
-                if (!Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
-                    Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "PlacementRelTo", val);
+                if (!global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
+                    global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "PlacementRelTo", val);
             }
 
             {
                 var val = placement.RelativePlacement.ToIFCAnyHandle();
-                if (!Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
-                    Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "RelativePlacement", val);
+                if (!global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.IsNullOrHasNoValue(val))
+                    global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.SetAttribute(ifcAnyHandle, "RelativePlacement", val);
             }
             ASExporter.RegisterToCache(placement.EIN, ifcAnyHandle);
             return ifcAnyHandle;

@@ -1,7 +1,6 @@
 using IFC2X3;
 using Revit.IFC.Common.Enums;
 using Revit.IFC.Common.Utility;
-using Revit.IFC.Export.Exporter;
 
 namespace Autodesk.SteelConnections.ASIFC.Converters
 {

@@ -2,7 +2,6 @@ using System.Linq;
 using IFC2X3;
 using Revit.IFC.Common.Enums;
 using Revit.IFC.Common.Utility;
-using Revit.IFC.Export.Exporter;
 
 namespace Autodesk.SteelConnections.ASIFC.Converters
 {

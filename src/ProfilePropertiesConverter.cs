@@ -45,7 +45,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
                 return (profile as IfcStructuralProfileProperties).ToIFCAnyaHandle();
 
             // Create instance
-            handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcProfileProperties);
+            handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcGeneralProfileProperties);
 
             // Set attributes
             profile.SetGeneralProfileProperties(handle);

@@ -39,6 +39,8 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
         {
             // Use instance id to check if it is in the cache.
             IFCAnyHandle handle = ASExporter.GetHandleFromCache(property.EIN);
+            if (handle != null)
+                return handle;
 
             // Create instance
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcComplexProperty);

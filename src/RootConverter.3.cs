@@ -284,7 +284,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
          if (handle != null) return handle;
 
          if (product is IfcElement)
-            return ((IfcProduct)(IfcElement)product).ToIFCAnyHandle();
+            return ((IfcElement)product).ToIFCAnyHandle(null);
          if (product is IfcPort)
             return ((IfcPort)product).ToIFCAnyHandle();
          if (product is IfcStructuralItem)

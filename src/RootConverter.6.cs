@@ -14,8 +14,6 @@ using Autodesk.Revit.DB.IFC;
 using Revit.IFC.Common.Enums;
 using Revit.IFC.Common.Utility;
 using Revit.IFC.Export.Utility;
-using ASGeometryMgd;
-using Autodesk.AdvanceSteel.ConnectionsDesigns;
 
 namespace Autodesk.SteelConnections.ASIFC.Converters
 {

@@ -1,6 +1,5 @@
 using Revit.IFC.Common.Enums;
 using Revit.IFC.Common.Utility;
-using Revit.IFC.Export.Toolkit;
 using System.Collections.Generic;
 
 namespace Autodesk.SteelConnections.ASIFC.Converters

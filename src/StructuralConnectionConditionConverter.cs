@@ -31,7 +31,7 @@ public static class StructuralConnectionConditionConverter
             return failureCondition.ToIFCAnyHandle();
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralConnectionCondition);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralConnectionCondition);
         condition.SetStructuralConnectionCondition(result);
         ASExporter.RegisterToCache(condition.EIN, result);
         return result;
@@ -48,7 +48,7 @@ public static class StructuralConnectionConditionConverter
             return result;
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcSlippageConnectionCondition);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcSlippageConnectionCondition);
         if (condition.SlippageX is not null)
         {
             IFCAnyHandleUtil.SetAttribute(result, "SlippageX", ((REAL)condition.SlippageX).Value.ToScaledLength());
@@ -76,30 +76,30 @@ public static class StructuralConnectionConditionConverter
             return result;
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcFailureConnectionCondition);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcFailureConnectionCondition);
         if (condition.TensionFailureX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureX", ((REAL)condition.TensionFailureX).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureX", ((REAL)condition.TensionFailureX).Value);
         }
         if (condition.TensionFailureY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureY", ((REAL)condition.TensionFailureY).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureY", ((REAL)condition.TensionFailureY).Value);
         }
         if (condition.TensionFailureZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureZ", ((REAL)condition.TensionFailureZ).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureZ", ((REAL)condition.TensionFailureZ).Value);
         }
         if (condition.CompressionFailureX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureX", ((REAL)condition.CompressionFailureX).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureX", ((REAL)condition.CompressionFailureX).Value);
         }
         if (condition.CompressionFailureY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureY", ((REAL)condition.CompressionFailureY).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureY", ((REAL)condition.CompressionFailureY).Value);
         }
         if (condition.CompressionFailureZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureZ", ((REAL)condition.CompressionFailureZ).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureZ", ((REAL)condition.CompressionFailureZ).Value);
         }
         condition.SetStructuralConnectionCondition(result);
         ASExporter.RegisterToCache(condition.EIN, result);

@@ -27,7 +27,7 @@ public static class StructuralLoadConverter
             return loadStatic.ToIFCAnyHandle();
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoad);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoad);
 
         load.SetStructuralLoad(result);
 
@@ -67,7 +67,7 @@ public static class StructuralLoadConverter
             return loadTemperature.ToIFCAnyHandle();
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadStatic);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadStatic);
 
         load.SetStructuralLoad(result);
 
@@ -91,7 +91,7 @@ public static class StructuralLoadConverter
             return loadSingleForceWarping.ToIFCAnyHandle();
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadSingleForce);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadSingleForce);
 
         load.SetStructuralLoadSingleForce(result);
 
@@ -110,7 +110,7 @@ public static class StructuralLoadConverter
             return result;
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadSingleForceWarping);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadSingleForceWarping);
 
         if (load.WarpingMoment is not null)
         {
@@ -134,7 +134,7 @@ public static class StructuralLoadConverter
             return result;
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadLinearForce);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadLinearForce);
 
         if (load.LinearForceX is not null)
         {
@@ -178,7 +178,7 @@ public static class StructuralLoadConverter
             return result;
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadPlanarForce);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadPlanarForce);
 
         if (load.PlanarForceX is not null)
         {
@@ -215,7 +215,7 @@ public static class StructuralLoadConverter
             return loadSingleDisplacementDistortion.ToIFCAnyHandle();
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadSingleDisplacement);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadSingleDisplacement);
 
         load.SetStructuralLoadSingleDisplacement(result);
 
@@ -234,7 +234,7 @@ public static class StructuralLoadConverter
             return result;
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadSingleDisplacementDistortion);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadSingleDisplacementDistortion);
 
         if (load.Distortion is not null)
         {
@@ -257,7 +257,7 @@ public static class StructuralLoadConverter
             return result;
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadTemperature);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcStructuralLoadTemperature);
 
         if (load.DeltaT_Constant is not null)
         {

@@ -28,7 +28,7 @@ public static class SurfaceStyleShadingConverter
             return styleRendering.ToIFCAnyHandle();
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcSurfaceStyleShading);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcSurfaceStyleShading);
 
         style.SetSurfaceStyleShading(result);
 
@@ -47,7 +47,7 @@ public static class SurfaceStyleShadingConverter
             return result;
         }
 
-        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, Revit.IFC.Common.Enums.IFCEntityType.IfcSurfaceStyleRendering);
+        result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcSurfaceStyleRendering);
 
         if (style.Transparency is not null)
         {
