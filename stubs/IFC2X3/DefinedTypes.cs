@@ -120,6 +120,7 @@ namespace IFC2X3
     public class IfcModulusOfSubgradeReactionMeasure : REAL { }
 
     public class IfcAppliedValueSelect : Select { }
+    public class IfcMetricValueSelect : Select { }
     public class IfcPointOrVertexPoint : Select { }
     public class IfcCurveOrEdgeCurve : Select { }
     public class IfcSurfaceOrFaceSurface : Select { }

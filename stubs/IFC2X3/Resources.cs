@@ -313,6 +313,7 @@ namespace IFC2X3
     {
         public IfcBenchmarkEnum? Benchmark { get; set; }
         public IfcLabel ValueSource { get; set; }
+        public IfcMetricValueSelect DataValue { get; set; } = new();
     }
 
     // Connection geometry and boundary conditions.
