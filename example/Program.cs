@@ -132,7 +132,7 @@ namespace Example
             storey.SetAttribute("Elevation", elevation);
             ExporterCacheManager.LevelInfoCache.AddLevelInfo(new ElementId(id), new IFCLevelInfo
             {
-                Name = name, Elevation = elevation, DistanceToNextLevel = distanceToNextLevel, BuildingStorey = storey, LocalPlacement = placement,
+                Name = name, Elevation = elevation, DistanceToNextLevel = distanceToNextLevel, LocalPlacement = placement,
             });
         }
     }

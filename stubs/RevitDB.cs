@@ -30,11 +30,8 @@ namespace Autodesk.Revit.DB
     {
         public static ForgeTypeId Millimeters { get; } = new ForgeTypeId("unit:millimeters");
         public static ForgeTypeId Meters { get; } = new ForgeTypeId("unit:meters");
-        public static ForgeTypeId Feet { get; } = new ForgeTypeId("unit:feet");
         public static ForgeTypeId SquareMeters { get; } = new ForgeTypeId("unit:squareMeters");
-        public static ForgeTypeId SquareFeet { get; } = new ForgeTypeId("unit:squareFeet");
         public static ForgeTypeId CubicMeters { get; } = new ForgeTypeId("unit:cubicMeters");
-        public static ForgeTypeId CubicFeet { get; } = new ForgeTypeId("unit:cubicFeet");
     }
 
     public static class UnitUtils
@@ -44,11 +41,8 @@ namespace Autodesk.Revit.DB
         {
             { UnitTypeId.Millimeters, 0.001 },
             { UnitTypeId.Meters, 1.0 },
-            { UnitTypeId.Feet, 0.3048 },
             { UnitTypeId.SquareMeters, 1.0 },
-            { UnitTypeId.SquareFeet, 0.3048 * 0.3048 },
             { UnitTypeId.CubicMeters, 1.0 },
-            { UnitTypeId.CubicFeet, 0.3048 * 0.3048 * 0.3048 },
         };
 
         public static double Convert(double value, ForgeTypeId fromUnit, ForgeTypeId toUnit) =>

@@ -149,13 +149,12 @@ namespace Autodesk.Revit.DB.IFC
         public void Dispose() => IsDisposed = true;
     }
 
-    /// <summary>A level as the exporter sees it: its storey, placement and elevation range (file units).</summary>
+    /// <summary>A level as the exporter sees it: its name, placement and elevation range (file units).</summary>
     public class IFCLevelInfo
     {
         public string Name { get; set; }
         public double Elevation { get; set; }
         public double DistanceToNextLevel { get; set; }
-        public IFCAnyHandle BuildingStorey { get; set; }
         public IFCAnyHandle LocalPlacement { get; set; }
     }
 }

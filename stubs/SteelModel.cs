@@ -106,9 +106,8 @@ namespace Autodesk.AdvanceSteel.CADAccess
 
         public Document Document { get; }
         public bool IsOpen { get; private set; } = true;
-        public bool Committed { get; private set; }
 
-        public void Commit() => Committed = true;
+        public void Commit() => IsOpen = false;
 
         public void Dispose() => IsOpen = false;
     }

@@ -199,6 +199,49 @@ namespace ASIFC.Tests
         }
 
         [Fact]
+        public void AssignmentsToControlsProcessesActorsAndGroups_CarryScheduleQuantityAndRole()
+        {
+            var resource = new IfcResource { Name = Label("Crane") };
+            var condition = new IfcCondition { Name = Label("Site condition") };
+            var control = new IfcScheduleTimeControl { Name = Label("Erection"), IsCritical = new IfcBoolean { Value = true } };
+            control.ActualStart.Value = new IfcDateAndTime
+            {
+                DateComponent = new IfcCalendarDate { DayComponent = new IfcDayInMonthNumber { Value = 18 }, MonthComponent = new IfcMonthInYearNumber { Value = 12 }, YearComponent = new IfcYearNumber { Value = 2026 } },
+                TimeComponent = new IfcLocalTime { HourComponent = new IfcHourInDay { Value = 7 } },
+            };
+            var tasks = new IfcRelAssignsTasks { RelatingControl = new IfcControl { Name = Label("Plan") }, TimeForTask = control, RelatedObjects = { resource } };
+            var process = new IfcRelAssignsToProcess { RelatingProcess = new IfcProcess { Name = Label("Lift") }, RelatedObjects = { resource } };
+            process.QuantityInProcess = new IfcMeasureWithUnit();
+            process.QuantityInProcess.ValueComponent.Value = new IfcMassMeasure { Value = 1200 };
+            process.QuantityInProcess.UnitComponent.Value = new IfcSIUnit { UnitType = IfcUnitEnum.MASSUNIT, Prefix = IfcSIPrefix.KILO, Name = IfcSIUnitName.GRAM };
+            var actor = new IfcRelAssignsToActor { RelatingActor = new IfcActor { Name = Label("Erector") }, ActingRole = new IfcActorRole { Role = IfcRoleEnum.CONTRACTOR }, RelatedObjects = { condition } };
+
+            IFCAnyHandle tasksHandle = RootConverter.ToIFCAnyHandle((IfcRoot)tasks);
+            IFCAnyHandle processHandle = RootConverter.ToIFCAnyHandle((IfcRelationship)process);
+            IFCAnyHandle actorHandle = RootConverter.ToIFCAnyHandle((IfcRelAssigns)actor);
+
+            Assert.Equal("IfcRelAssignsTasks", tasksHandle.TypeName);
+            Assert.Equal("IfcControl", Ref(tasksHandle, "RelatingControl").TypeName);
+            IFCAnyHandle schedule = Ref(tasksHandle, "TimeForTask");
+            Assert.Equal("IfcScheduleTimeControl", schedule.TypeName);
+            Assert.Equal(true, Value(schedule, "IsCritical"));
+            IFCAnyHandle start = Ref(schedule, "ActualStart");
+            Assert.Equal("IfcDateAndTime", start.TypeName);
+            Assert.Equal(2026, Value(Ref(start, "DateComponent"), "YearComponent"));
+            Assert.Equal(7, Value(Ref(start, "TimeComponent"), "HourComponent"));
+            Assert.Equal(new[] { Single("IfcResource") }, Refs(tasksHandle, "RelatedObjects"));
+
+            Assert.Equal("IfcProcess", Ref(processHandle, "RelatingProcess").TypeName);
+            IFCAnyHandle quantity = Ref(processHandle, "QuantityInProcess");
+            Assert.Equal("IFCMASSMEASURE(1200.0)", quantity.GetAttribute("ValueComponent").ToString());
+            Assert.Equal("GRAM", Value(Ref(quantity, "UnitComponent"), "Name"));
+
+            Assert.Equal("IfcActor", Ref(actorHandle, "RelatingActor").TypeName);
+            Assert.Equal("CONTRACTOR", Value(Ref(actorHandle, "ActingRole"), "Role"));
+            Assert.Equal("IfcCondition", Assert.Single(Refs(actorHandle, "RelatedObjects")).TypeName);
+        }
+
+        [Fact]
         public void PropertySet_WritesEachPropertyAsItsOwnKind()
         {
             var single = new IfcPropertySingleValue
