@@ -128,8 +128,6 @@ namespace Autodesk.Revit.DB.IFC
     {
         private readonly List<KeyValuePair<IFCAnyHandle, IFCLevelInfo>> elements = new List<KeyValuePair<IFCAnyHandle, IFCLevelInfo>>();
 
-        private IFCProductWrapper() { }
-
         public static IFCProductWrapper Create(ExporterIFC exporterIFC, bool allowRelateToLevel) => new IFCProductWrapper();
 
         /// <summary>Each added product with its level, null where it was added with no level.</summary>

@@ -101,8 +101,6 @@ namespace Revit.IFC.Export.Utility
 
     public class RevitStatusBar
     {
-        private RevitStatusBar() { }
-
         public static RevitStatusBar Create() => new RevitStatusBar();
 
         public void Set(string text) => Console.WriteLine(text);
