@@ -429,7 +429,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
         }
 
         /// <summary>
-        /// Creates an IfcCurve entity, which has no attributes of its own.
+        /// Converts a curve, sending polylines to their own converter; any other curve is written as IfcCurve, which has no attributes of its own.
         /// </summary>
         public static IFCAnyHandle ToIFCAnyHandle(this IfcCurve curve)
         {
@@ -437,8 +437,27 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             if (handle != null)
                 return handle;
 
+            if (curve is IfcPolyline polyline)
+                return polyline.ToIFCAnyHandle();
+
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcCurve);
             ASExporter.RegisterToCache(curve.EIN, handle);
+            return handle;
+        }
+
+        /// <summary>
+        /// Creates an IfcPolyline with its points converted (and so scaled).
+        /// </summary>
+        public static IFCAnyHandle ToIFCAnyHandle(this IfcPolyline polyline)
+        {
+            IFCAnyHandle handle = ASExporter.GetHandleFromCache(polyline.EIN);
+            if (handle != null)
+                return handle;
+
+            handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcPolyline);
+            if (polyline.Points != null && polyline.Points.Count > 0)
+                IFCAnyHandleUtil.SetAttribute(handle, "Points", polyline.Points.Select(x => x.ToIFCAnyHandle()).ToList());
+            ASExporter.RegisterToCache(polyline.EIN, handle);
             return handle;
         }
 

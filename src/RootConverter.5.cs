@@ -350,7 +350,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             if (tendon.TensionForce is not null) IFCAnyHandleUtil.SetAttribute(hTendon, "TensionForce", tendon.TensionForce.Value);
             if (tendon.PreStress is not null) IFCAnyHandleUtil.SetAttribute(hTendon, "PreStress", tendon.PreStress.Value);
             if (tendon.FrictionCoefficient is not null) IFCAnyHandleUtil.SetAttribute(hTendon, "FrictionCoefficient", tendon.FrictionCoefficient.Value);
-            if (tendon.AnchorageSlip is not null) IFCAnyHandleUtil.SetAttribute(hTendon, "AnchorageSlip", tendon.AnchorageSlip.Value);
+            if (tendon.AnchorageSlip is not null) IFCAnyHandleUtil.SetAttribute(hTendon, "AnchorageSlip", tendon.AnchorageSlip.Value.ToScaledLength());
             if (tendon.MinCurvatureRadius is not null) IFCAnyHandleUtil.SetAttribute(hTendon, "MinCurvatureRadius", tendon.MinCurvatureRadius.Value.ToScaledLength());
 
             SetReinforcingElement(tendon, hTendon);

@@ -61,7 +61,11 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             {
                 bool isList;
                 List<IFCData> valueDatas = value.ToIFCData(out isList, false);
-                if (valueDatas != null)
+                if (valueDatas == null)
+                    continue;
+                if (isList)
+                    datas.Add(IFCData.CreateAggregate(valueDatas));
+                else
                     datas.AddRange(valueDatas);
             }
             if (datas.Count > 0)

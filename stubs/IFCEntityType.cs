@@ -128,6 +128,7 @@ namespace Revit.IFC.Common.Enums
         IfcPlacement,
         IfcPlate,
         IfcPoint,
+        IfcPolyline,
         IfcPort,
         IfcPreDefinedColour,
         IfcPreDefinedItem,

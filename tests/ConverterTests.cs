@@ -251,16 +251,21 @@ namespace ASIFC.Tests
             };
             var bounded = new IfcPropertyBoundedValue { Name = Id("Utilisation"), UpperBoundValue = Val(new IfcReal { Value = 0.9 }), LowerBoundValue = Val(new IfcReal { Value = 0.1 }) };
             var enumerated = new IfcPropertyEnumeratedValue { Name = Id("Finish"), EnumerationValues = { Val(Label("Galvanised")), Val(Label("Painted")) } };
+            var angles = new IfcPropertyListValue
+            {
+                Name = Id("Bevels"),
+                ListValues = { Val(new IfcCompoundPlaneAngleMeasure { Value = { 45, 0, 0, 0 } }), Val(new IfcCompoundPlaneAngleMeasure { Value = { 30, 15, 0, 0 } }) },
+            };
             var reference = new IfcPropertyReferenceValue { Name = Id("Material"), UsageName = Label("Main") };
             reference.PropertyReference.Value = new IfcMaterial { Name = Label("S355") };
-            var pset = new IfcPropertySet { GlobalId = Guid("pset"), Name = Label("Pset_Steel"), HasProperties = { single, bounded, enumerated, reference } };
+            var pset = new IfcPropertySet { GlobalId = Guid("pset"), Name = Label("Pset_Steel"), HasProperties = { single, bounded, enumerated, reference, angles } };
 
             IFCAnyHandle psetHandle = RootConverter.ToIFCAnyHandle((IfcRoot)pset);
 
             Assert.Equal("IfcPropertySet", psetHandle.TypeName);
             Assert.Equal("Pset_Steel", Value(psetHandle, "Name"));
             List<IFCAnyHandle> properties = Refs(psetHandle, "HasProperties");
-            Assert.Equal(new[] { "IfcPropertySingleValue", "IfcPropertyBoundedValue", "IfcPropertyEnumeratedValue", "IfcPropertyReferenceValue" }, properties.Select(p => p.TypeName));
+            Assert.Equal(new[] { "IfcPropertySingleValue", "IfcPropertyBoundedValue", "IfcPropertyEnumeratedValue", "IfcPropertyReferenceValue", "IfcPropertyListValue" }, properties.Select(p => p.TypeName));
 
             Assert.Equal("Weight", Value(properties[0], "Name"));
             Assert.Equal("Net weight", Value(properties[0], "Description"));
@@ -275,6 +280,10 @@ namespace ASIFC.Tests
             Assert.Equal("Main", Value(properties[3], "UsageName"));
             IFCAnyHandle material = Ref(properties[3], "PropertyReference");
             Assert.Equal(("IfcMaterial", "S355"), (material.TypeName, Value(material, "Name")));
+            var listValues = (IReadOnlyList<IFCData>)Value(properties[4], "ListValues");
+            Assert.Equal(new[] { "(IFCCOMPOUNDPLANEANGLEMEASURE(45),IFCCOMPOUNDPLANEANGLEMEASURE(0),IFCCOMPOUNDPLANEANGLEMEASURE(0),IFCCOMPOUNDPLANEANGLEMEASURE(0))",
+                "(IFCCOMPOUNDPLANEANGLEMEASURE(30),IFCCOMPOUNDPLANEANGLEMEASURE(15),IFCCOMPOUNDPLANEANGLEMEASURE(0),IFCCOMPOUNDPLANEANGLEMEASURE(0))" },
+                listValues.Select(v => v.ToString()));
         }
 
         [Fact]
@@ -354,6 +363,7 @@ namespace ASIFC.Tests
         [Fact]
         public void ObjectPlacements_LocalRelativeToAnotherAndOnAGrid()
         {
+            ASExporter.lengthScaleFactor = 1000;
             var parent = new IfcLocalPlacement();
             parent.RelativePlacement.Value = new IfcAxis2Placement3D { Location = new IfcCartesianPoint { Coordinates = { Length(0), Length(0), Length(0) } } };
             var local = new IfcLocalPlacement { PlacementRelTo = parent };
@@ -366,7 +376,11 @@ namespace ASIFC.Tests
             {
                 PlacementLocation = new IfcVirtualGridIntersection
                 {
-                    IntersectingAxes = { new IfcGridAxis { AxisTag = Label("A") }, new IfcGridAxis { AxisTag = Label("1") } },
+                    IntersectingAxes =
+                    {
+                        new IfcGridAxis { AxisTag = Label("A"), AxisCurve = new IfcPolyline { Points = { new IfcCartesianPoint { Coordinates = { Length(0), Length(0) } }, new IfcCartesianPoint { Coordinates = { Length(0), Length(9000) } } } } },
+                        new IfcGridAxis { AxisTag = Label("1"), AxisCurve = new IfcPolyline { Points = { new IfcCartesianPoint { Coordinates = { Length(0), Length(0) } }, new IfcCartesianPoint { Coordinates = { Length(6000), Length(0) } } } } },
+                    },
                     OffsetDistances = { Length(0), Length(0), Length(500) },
                 },
             };
@@ -380,15 +394,19 @@ namespace ASIFC.Tests
             Assert.Equal("IfcAxis2Placement3D", Ref(relativeTo, "RelativePlacement").TypeName);
             IFCAnyHandle axes = Ref(localHandle, "RelativePlacement");
             Assert.Equal("IfcAxis2Placement3D", axes.TypeName);
-            Assert.Equal(new object[] { 1000.0, 2000.0, 3000.0 }, Values(Ref(axes, "Location"), "Coordinates"));
+            Assert.Equal(new object[] { 1.0, 2.0, 3.0 }, Values(Ref(axes, "Location"), "Coordinates"));
             Assert.Equal(new object[] { 0.0, 0.0, 1.0 }, Values(Ref(axes, "Axis"), "DirectionRatios"));
             Assert.Equal(new object[] { 1.0, 0.0, 0.0 }, Values(Ref(axes, "RefDirection"), "DirectionRatios"));
 
             Assert.Equal("IfcGridPlacement", gridHandle.TypeName);
             IFCAnyHandle intersection = Ref(gridHandle, "PlacementLocation");
             Assert.Equal("IfcVirtualGridIntersection", intersection.TypeName);
-            Assert.Equal(new object[] { "A", "1" }, Refs(intersection, "IntersectingAxes").Select(a => Value(a, "AxisTag")));
-            Assert.Equal(new object[] { 0.0, 0.0, 500.0 }, Values(intersection, "OffsetDistances"));
+            List<IFCAnyHandle> gridAxes = Refs(intersection, "IntersectingAxes");
+            Assert.Equal(new object[] { "A", "1" }, gridAxes.Select(a => Value(a, "AxisTag")));
+            Assert.Equal(new[] { "IfcPolyline", "IfcPolyline" }, gridAxes.Select(a => Ref(a, "AxisCurve").TypeName));
+            Assert.Equal(new object[] { 0.0, 9.0 }, Values(Refs(Ref(gridAxes[0], "AxisCurve"), "Points")[1], "Coordinates"));
+            Assert.Equal(new object[] { 6.0, 0.0 }, Values(Refs(Ref(gridAxes[1], "AxisCurve"), "Points")[1], "Coordinates"));
+            Assert.Equal(new object[] { 0.0, 0.0, 0.5 }, Values(intersection, "OffsetDistances"));
             Assert.Null(Value(gridHandle, "PlacementRefDirection"));
         }
 
@@ -474,7 +492,7 @@ namespace ASIFC.Tests
             ASExporter.areaScaleFactor = 0.5;
             ASExporter.volumeScaleFactor = 0.25;
             var bar = new IfcReinforcingBar { NominalDiameter = PositiveLength(20), CrossSectionArea = Area(3), BarLength = PositiveLength(6000) };
-            var tendon = new IfcTendon { NominalDiameter = PositiveLength(15), TensionForce = Force(1500), PreStress = new IfcPressureMeasure { Value = 2 } };
+            var tendon = new IfcTendon { NominalDiameter = PositiveLength(15), TensionForce = Force(1500), PreStress = new IfcPressureMeasure { Value = 2 }, AnchorageSlip = PositiveLength(6) };
             var section = new IfcStructuralProfileProperties { MaximumSectionModulusY = new IfcSectionModulusMeasure { Value = 1 }, MomentOfInertiaY = new IfcMomentOfInertiaMeasure { Value = 7 } };
             var span = new IfcPropertySingleValue { Name = Id("Span"), NominalValue = Val(Length(6000)) };
             var width = new IfcPropertySingleValue { Name = Id("Width"), NominalValue = Val(Length(6000)) };
@@ -488,7 +506,7 @@ namespace ASIFC.Tests
             Assert.Equal("IfcReinforcingBar", barHandle.TypeName);
             Assert.Equal((0.02, 6.0, 6.0), (Value(barHandle, "NominalDiameter"), Value(barHandle, "CrossSectionArea"), Value(barHandle, "BarLength")));
             Assert.Equal("IfcTendon", tendonHandle.TypeName);
-            Assert.Equal((0.015, 1500.0, 2.0), (Value(tendonHandle, "NominalDiameter"), Value(tendonHandle, "TensionForce"), Value(tendonHandle, "PreStress")));
+            Assert.Equal((0.015, 1500.0, 2.0, 0.006), (Value(tendonHandle, "NominalDiameter"), Value(tendonHandle, "TensionForce"), Value(tendonHandle, "PreStress"), Value(tendonHandle, "AnchorageSlip")));
             Assert.Equal((4.0, 7.0), (Value(sectionHandle, "MaximumSectionModulusY"), Value(sectionHandle, "MomentOfInertiaY")));
             Assert.Equal(6.0, Value(spanHandle, "NominalValue"));
             Assert.Equal(6000.0, Value(widthHandle, "NominalValue"));

@@ -37,6 +37,7 @@ namespace IFC2X3
     public class IfcCartesianPoint : IfcPoint { public List<IfcLengthMeasure> Coordinates { get; set; } = new(); }
     public class IfcDirection : IfcGeometricRepresentationItem { public List<REAL> DirectionRatios { get; set; } = new(); }
     public class IfcCurve : IfcGeometricRepresentationItem { }
+    public class IfcPolyline : IfcCurve { public List<IfcCartesianPoint> Points { get; set; } = new(); }
     public class IfcPlacement : IfcGeometricRepresentationItem { public IfcCartesianPoint Location { get; set; } }
     public class IfcAxis2Placement2D : IfcPlacement { public IfcDirection RefDirection { get; set; } }
     public class IfcAxis2Placement3D : IfcPlacement
