@@ -187,12 +187,12 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
          IFCAnyHandle handle = ASExporter.GetHandleFromCache(rel.EIN);
          if (handle != null) return handle;
 
-         handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcRelVoidsElement);
-
          var target = rel.RelatingBuildingElement?.ToIFCAnyHandle();
          var target1 = rel.RelatedOpeningElement?.ToIFCAnyHandle();
          if (IFCAnyHandleUtil.IsNullOrHasNoValue(target) || IFCAnyHandleUtil.IsNullOrHasNoValue(target1))
             return handle;
+
+         handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcRelVoidsElement);
 
          handle.SetAttribute("RelatingBuildingElement", target);
          handle.SetAttribute("RelatedOpeningElement", target1);

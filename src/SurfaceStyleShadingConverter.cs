@@ -58,7 +58,7 @@ public static class SurfaceStyleShadingConverter
         {
             IFCAnyHandleUtil.SetAttribute(result, "DiffuseColour", ifcAnyHandle);
         }
-        else
+        else if (diffuseColour is double)
         {
             IFCAnyHandleUtil.SetAttribute(result, "DiffuseColour", (double)diffuseColour);
         }
@@ -67,7 +67,7 @@ public static class SurfaceStyleShadingConverter
         {
             IFCAnyHandleUtil.SetAttribute(result, "TransmissionColour", (IFCAnyHandle)transmissionColour);
         }
-        else
+        else if (transmissionColour is double)
         {
             IFCAnyHandleUtil.SetAttribute(result, "TransmissionColour", (double)transmissionColour);
         }
@@ -76,7 +76,7 @@ public static class SurfaceStyleShadingConverter
         {
             IFCAnyHandleUtil.SetAttribute(result, "DiffuseTransmissionColour", (IFCAnyHandle)diffuseTransmissionColour);
         }
-        else
+        else if (diffuseTransmissionColour is double)
         {
             IFCAnyHandleUtil.SetAttribute(result, "DiffuseTransmissionColour", (double)diffuseTransmissionColour);
         }
@@ -85,7 +85,7 @@ public static class SurfaceStyleShadingConverter
         {
             IFCAnyHandleUtil.SetAttribute(result, "ReflectionColour", (IFCAnyHandle)reflectionColour);
         }
-        else
+        else if (reflectionColour is double)
         {
             IFCAnyHandleUtil.SetAttribute(result, "ReflectionColour", (double)reflectionColour);
         }
@@ -94,7 +94,7 @@ public static class SurfaceStyleShadingConverter
         {
             IFCAnyHandleUtil.SetAttribute(result, "SpecularColour", (IFCAnyHandle)specularColour);
         }
-        else
+        else if (specularColour is double)
         {
             IFCAnyHandleUtil.SetAttribute(result, "SpecularColour", (double)specularColour);
         }

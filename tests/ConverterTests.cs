@@ -89,6 +89,10 @@ namespace ASIFC.Tests
             Assert.Equal("agg", Value(aggregatesRel, "GlobalId"));
             Assert.Same(Single("IfcElementAssembly"), Ref(aggregatesRel, "RelatingObject"));
             Assert.Equal(new[] { beamHandle }, Refs(aggregatesRel, "RelatedObjects"));
+
+            var voidsWithoutElement = new IfcRelVoidsElement { RelatedOpeningElement = new IfcOpeningElement() };
+            Assert.Null(RootConverter.ToIFCAnyHandle((IfcRoot)voidsWithoutElement));
+            Assert.Empty(Entities(File, "IfcRelVoidsElement"));
         }
 
         [Fact]
@@ -436,6 +440,9 @@ namespace ASIFC.Tests
             IFCData highlight = handle.GetAttribute("SpecularHighlight");
             Assert.Equal(("IfcSpecularExponent", 10.0), (highlight.TypeName, highlight.AsDouble()));
             Assert.Equal("PHONG", Value(handle, "ReflectanceMethod"));
+
+            IFCAnyHandle unset = SurfaceStyleShadingConverter.ToIFCAnyHandle(new IfcSurfaceStyleRendering { SurfaceColour = Rgb(0.5, 0.5, 0.5) });
+            Assert.Equal((null, null), (Value(unset, "DiffuseColour"), Value(unset, "SpecularColour")));
         }
     }
 
