@@ -42,7 +42,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
 
             // General case
             if (profile is IfcStructuralProfileProperties)
-                return (profile as IfcStructuralProfileProperties).ToIFCAnyaHandle();
+                return (profile as IfcStructuralProfileProperties).ToIFCAnyHandle();
 
             // Create instance
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcGeneralProfileProperties);
@@ -56,7 +56,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             return handle;
         }
 
-        public static IFCAnyHandle ToIFCAnyaHandle(this IfcStructuralProfileProperties profile)
+        public static IFCAnyHandle ToIFCAnyHandle(this IfcStructuralProfileProperties profile)
         {
             // Use instance id to check if it is in the cache.
             IFCAnyHandle handle = ASExporter.GetHandleFromCache(profile.EIN);
@@ -65,7 +65,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
 
             // General case
             if (profile is IfcStructuralSteelProfileProperties)
-                return (profile as IfcStructuralSteelProfileProperties).ToIFCAnyaHandle();
+                return (profile as IfcStructuralSteelProfileProperties).ToIFCAnyHandle();
 
             // Create instance
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcStructuralProfileProperties);
@@ -79,7 +79,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             return handle;
         }
 
-        public static IFCAnyHandle ToIFCAnyaHandle(this IfcStructuralSteelProfileProperties profile)
+        public static IFCAnyHandle ToIFCAnyHandle(this IfcStructuralSteelProfileProperties profile)
         {
             // Use instance id to check if it is in the cache.
             IFCAnyHandle handle = ASExporter.GetHandleFromCache(profile.EIN);

@@ -113,12 +113,12 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             // Create instance
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcPropertySingleValue);
             // A "Span" property gets special handling of its nominal value.
-            bool isSpnInNominalValue = false;
+            bool isSpanInNominalValue = false;
             if (property.Name == "Span")
-                isSpnInNominalValue = true;
+                isSpanInNominalValue = true;
             // Set attributes
             bool isList = false;
-            List<IFCData> datas = property.NominalValue.ToIFCData(out isList, isSpnInNominalValue);
+            List<IFCData> datas = property.NominalValue.ToIFCData(out isList, isSpanInNominalValue);
             if (datas != null)
             {
                 if (!isList)
