@@ -263,13 +263,11 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcElementAssembly);
             if(element.AssemblyPlace != null)
             {
-                var placeHandle = element.AssemblyPlace.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "AssemblyPlace", placeHandle);
+                IFCAnyHandleUtil.SetAttribute(handle, "AssemblyPlace", element.AssemblyPlace.ToIFCEnumeration());
             }
             if(element.PredefinedType != null)
             {
-                var typeHandle = element.PredefinedType.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "PredefinedType", typeHandle);
+                IFCAnyHandleUtil.SetAttribute(handle, "PredefinedType", element.PredefinedType.ToIFCEnumeration());
             }
             SetElement(element, handle, guid);
             ASExporter.RegisterToCache(element.EIN, handle);
@@ -357,8 +355,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcFooting);
             if(footing.PredefinedType != null)
             {
-                var footingTypeHandle = footing.PredefinedType.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "PredefinedType", footingTypeHandle);
+                IFCAnyHandleUtil.SetAttribute(handle, "PredefinedType", footing.PredefinedType.ToIFCEnumeration());
             }
             SetBuildingElement(footing, handle, guid);
             ASExporter.RegisterToCache(footing.EIN, handle);
@@ -373,13 +370,11 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcPile);
             if(pile.PredefinedType != null)
             {
-                var pileyTypeHandle = pile.PredefinedType.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "PredefinedType", pileyTypeHandle);
+                IFCAnyHandleUtil.SetAttribute(handle, "PredefinedType", pile.PredefinedType.ToIFCEnumeration());
             }
             if(pile.ConstructionType != null)
             {
-                var consTypeHandle = pile.ConstructionType.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "ConstructionType", consTypeHandle);
+                IFCAnyHandleUtil.SetAttribute(handle, "ConstructionType", pile.ConstructionType.ToIFCEnumeration());
             }
             SetBuildingElement(pile, handle, guid);
             ASExporter.RegisterToCache(pile.EIN, handle);
@@ -394,8 +389,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcRoof);
             if(roof.ShapeType != null)
             {
-                var shape = roof.ShapeType.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "ShapeType", shape);
+                IFCAnyHandleUtil.SetAttribute(handle, "ShapeType", roof.ShapeType.ToIFCEnumeration());
             }
             SetBuildingElement(roof, handle, guid);
             ASExporter.RegisterToCache(roof.EIN, handle);
@@ -410,8 +404,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcStair);
             if(stair.ShapeType != null)
             {
-                var shape = stair.ShapeType.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "ShapeType", shape);
+                IFCAnyHandleUtil.SetAttribute(handle, "ShapeType", stair.ShapeType.ToIFCEnumeration());
             }
             SetBuildingElement(stair, handle, guid);
             ASExporter.RegisterToCache(stair.EIN, handle);

@@ -221,8 +221,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
             // The enumeration is written only when the source value is present. The conversion
             // happens through ToIFCEnumeration.
             if (rel.RelatedObjectsType != null) {
-                var type = rel.RelatedObjectsType.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "RelatedObjectsType", type);
+                IFCAnyHandleUtil.SetAttribute(handle, "RelatedObjectsType", rel.RelatedObjectsType.ToIFCEnumeration());
             }
 
             // Root attributes come last, after the relation-specific ones. The same ordering holds
@@ -426,8 +425,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
         /// </summary>
         static void SetStructuralCurveMember(this IfcStructuralCurveMember member, IFCAnyHandle handle) {
             if (member.PredefinedType != null) {
-                var type = member.PredefinedType.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "PredefinedType", type);
+                IFCAnyHandleUtil.SetAttribute(handle, "PredefinedType", member.PredefinedType.ToIFCEnumeration());
             }
 
             member.SetProduct(handle);
@@ -439,13 +437,11 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
         /// </summary>
         static void SetStructuralSurfaceMember(this IfcStructuralSurfaceMember member, IFCAnyHandle handle) {
             if (member.PredefinedType != null) {
-                var type = member.PredefinedType.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "PredefinedType", type);
+                IFCAnyHandleUtil.SetAttribute(handle, "PredefinedType", member.PredefinedType.ToIFCEnumeration());
             }
 
             if (member.Thickness != null) {
-                var depth = member.Thickness.Value.ToScaledLength();
-                IFCAnyHandleUtil.SetAttribute(handle, "Thickness", depth);
+                IFCAnyHandleUtil.SetAttribute(handle, "Thickness", member.Thickness.Value.ToScaledLength());
             }
 
             member.SetProduct(handle);
@@ -476,8 +472,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
             }
 
             if (activity.GlobalOrLocal != null) {
-                var flag = activity.GlobalOrLocal.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "GlobalOrLocal", flag);
+                IFCAnyHandleUtil.SetAttribute(handle, "GlobalOrLocal", activity.GlobalOrLocal.ToIFCEnumeration());
             }
 
             activity.SetProduct(handle);
@@ -505,8 +500,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
         /// </summary>
         static void SetStructuralLinearAction(this IfcStructuralLinearAction action, IFCAnyHandle handle) {
             if (action.ProjectedOrTrue != null) {
-                var flag = action.ProjectedOrTrue.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "ProjectedOrTrue", flag);
+                IFCAnyHandleUtil.SetAttribute(handle, "ProjectedOrTrue", action.ProjectedOrTrue.ToIFCEnumeration());
             }
 
             action.SetStructuralAction(handle);
@@ -517,8 +511,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
         /// </summary>
         static void SetStructuralPlanarAction(this IfcStructuralPlanarAction action, IFCAnyHandle handle) {
             if (action.ProjectedOrTrue != null) {
-                var flag = action.ProjectedOrTrue.ToIFCEnumeration();
-                IFCAnyHandleUtil.SetAttribute(handle, "ProjectedOrTrue", flag);
+                IFCAnyHandleUtil.SetAttribute(handle, "ProjectedOrTrue", action.ProjectedOrTrue.ToIFCEnumeration());
             }
 
             action.SetStructuralAction(handle);
