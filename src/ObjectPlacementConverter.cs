@@ -10,14 +10,14 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             if (ifcAnyHandle != null)
                 return ifcAnyHandle;
 
-            if (placement is IFC2X3.IfcGridPlacement p1)
+            if (placement is IFC2X3.IfcGridPlacement gridPlacement)
             {
-                return ToIFCAnyHandle(p1);
+                return ToIFCAnyHandle(gridPlacement);
             }
 
-            if (placement is IFC2X3.IfcLocalPlacement p)
+            if (placement is IFC2X3.IfcLocalPlacement localPlacement)
             {
-                return ToIFCAnyHandle(p);
+                return ToIFCAnyHandle(localPlacement);
             }
 
             ifcAnyHandle = global::Revit.IFC.Common.Utility.IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcObjectPlacement);

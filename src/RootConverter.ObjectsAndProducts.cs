@@ -187,17 +187,17 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
          IFCAnyHandle handle = ASExporter.GetHandleFromCache(rel.EIN);
          if (handle != null) return handle;
 
-         var target = rel.RelatingBuildingElement?.ToIFCAnyHandle();
-         var target1 = rel.RelatedOpeningElement?.ToIFCAnyHandle();
-         if (IFCAnyHandleUtil.IsNullOrHasNoValue(target) || IFCAnyHandleUtil.IsNullOrHasNoValue(target1))
+         var relatingElement = rel.RelatingBuildingElement?.ToIFCAnyHandle();
+         var relatedOpening = rel.RelatedOpeningElement?.ToIFCAnyHandle();
+         if (IFCAnyHandleUtil.IsNullOrHasNoValue(relatingElement) || IFCAnyHandleUtil.IsNullOrHasNoValue(relatedOpening))
             return handle;
 
          handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcRelVoidsElement);
 
-         handle.SetAttribute("RelatingBuildingElement", target);
-         handle.SetAttribute("RelatedOpeningElement", target1);
+         handle.SetAttribute("RelatingBuildingElement", relatingElement);
+         handle.SetAttribute("RelatedOpeningElement", relatedOpening);
 
-         string guid = GUIDUtil.GenerateIFCGuidFrom(GUIDUtil.CreateGUIDString(IFCEntityType.IfcRelVoidsElement, target, target1), true);
+         string guid = GUIDUtil.GenerateIFCGuidFrom(GUIDUtil.CreateGUIDString(IFCEntityType.IfcRelVoidsElement, relatingElement, relatedOpening), true);
          SetRoot(rel, handle, guid);
          ASExporter.RegisterToCache(rel.EIN, handle);
          return handle;

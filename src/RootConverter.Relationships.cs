@@ -634,11 +634,11 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
 
             if (rel.RelatedStructuralActivity != null)
             {
-                var attributeHandle2 = rel.RelatedStructuralActivity.ToIFCAnyHandle();
-                if (!IFCAnyHandleUtil.IsNullOrHasNoValue(attributeHandle2))
+                var activityHandle = rel.RelatedStructuralActivity.ToIFCAnyHandle();
+                if (!IFCAnyHandleUtil.IsNullOrHasNoValue(activityHandle))
                 {
                     IFCAnyHandleUtil.SetAttribute(handle, "RelatedStructuralActivity",
-                        attributeHandle2);
+                        activityHandle);
                 }
             }
 

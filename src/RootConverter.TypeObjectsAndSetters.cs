@@ -212,9 +212,9 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
             if (rel.RelatedObjects is { Count: > 0 }) {
                 var objs = (from obj in rel.RelatedObjects
                     select obj.ToIFCAnyHandle()
-                    into handle1
-                    where !IFCAnyHandleUtil.IsNullOrHasNoValue(handle1)
-                    select handle1).ToList();
+                    into objHandle
+                    where !IFCAnyHandleUtil.IsNullOrHasNoValue(objHandle)
+                    select objHandle).ToList();
                 if (objs.Count > 0) IFCAnyHandleUtil.SetAttribute(handle, "RelatedObjects", objs);
             }
 
@@ -257,9 +257,9 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
             if (rel.RelatedObjects is { Count: > 0 }) {
                 var objs = (from obj in rel.RelatedObjects
                     select obj.ToIFCAnyHandle()
-                    into handle1
-                    where !IFCAnyHandleUtil.IsNullOrHasNoValue(handle1)
-                    select handle1).ToList();
+                    into objHandle
+                    where !IFCAnyHandleUtil.IsNullOrHasNoValue(objHandle)
+                    select objHandle).ToList();
                 if (objs.Count > 0)
                     IFCAnyHandleUtil.SetAttribute(handle, "RelatedObjects", objs);
             }
@@ -275,9 +275,9 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
             if (rel.RelatedObjects is { Count: > 0 }) {
                 var objs = (from obj in rel.RelatedObjects
                     select obj.ToIFCAnyHandle()
-                    into handle1
-                    where !IFCAnyHandleUtil.IsNullOrHasNoValue(handle1)
-                    select handle1).ToList();
+                    into objHandle
+                    where !IFCAnyHandleUtil.IsNullOrHasNoValue(objHandle)
+                    select objHandle).ToList();
                 if (objs.Count > 0) IFCAnyHandleUtil.SetAttribute(handle, "RelatedObjects", objs);
             }
 
@@ -292,9 +292,9 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
             if (rel.RelatedObjects is { Count: > 0 }) {
                 var objs = (from obj in rel.RelatedObjects
                     select obj.ToIFCAnyHandle()
-                    into handle1
-                    where !IFCAnyHandleUtil.IsNullOrHasNoValue(handle1)
-                    select handle1).ToList();
+                    into objHandle
+                    where !IFCAnyHandleUtil.IsNullOrHasNoValue(objHandle)
+                    select objHandle).ToList();
                 if (objs.Count > 0) IFCAnyHandleUtil.SetAttribute(handle, "RelatedObjects", objs);
             }
 
@@ -359,9 +359,9 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
         /// </summary>
         static void SetProduct(this IfcProduct product, IFCAnyHandle handle, string guid = null) {
             if (product.ObjectPlacement != null) {
-                var level = product.ObjectPlacement.ToIFCAnyHandle();
-                if (!IFCAnyHandleUtil.IsNullOrHasNoValue(level))
-                    IFCAnyHandleUtil.SetAttribute(handle, "ObjectPlacement", level);
+                var placement = product.ObjectPlacement.ToIFCAnyHandle();
+                if (!IFCAnyHandleUtil.IsNullOrHasNoValue(placement))
+                    IFCAnyHandleUtil.SetAttribute(handle, "ObjectPlacement", placement);
             }
 
             if (product.Representation != null) {
@@ -488,8 +488,8 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
                 IFCAnyHandleUtil.SetAttribute(handle, "DestabilizingLoad",
                     action.DestabilizingLoad.Value);
             if (action.CausedBy != null) {
-                var hd = action.CausedBy.ToIFCAnyHandle();
-                if (!IFCAnyHandleUtil.IsNullOrHasNoValue(hd)) IFCAnyHandleUtil.SetAttribute(handle, "CausedBy", hd);
+                var causedBy = action.CausedBy.ToIFCAnyHandle();
+                if (!IFCAnyHandleUtil.IsNullOrHasNoValue(causedBy)) IFCAnyHandleUtil.SetAttribute(handle, "CausedBy", causedBy);
             }
 
             action.SetStructuralActivity(handle);

@@ -89,15 +89,15 @@ namespace Autodesk.SteelConnections.ASIFC
                             {
                                 foreach (var asElem in elementsToExport)
                                 {
-                                    FilerObject fasObj = DatabaseManager.Open(asElem);
+                                    FilerObject asObject = DatabaseManager.Open(asElem);
 
-                                    ElementId rvtId = SteelElementProperties.GetRevitId(rvtDocument, fasObj.GetUniqueId());
+                                    ElementId rvtId = SteelElementProperties.GetRevitId(rvtDocument, asObject.GetUniqueId());
                                     Subelement subElement = null;
 
                                     // Check for parent
                                     if (rvtId == ElementId.InvalidElementId)
                                     {
-                                        rvtId = SteelModelUtilities.GetParentForSubelement(rvtDocument, fasObj.GetUniqueId());
+                                        rvtId = SteelModelUtilities.GetParentForSubelement(rvtDocument, asObject.GetUniqueId());
                                         // Get subelement
                                         subElement = SteelModelUtilities.GetRvtSubelementFromASObjHandle(rvtDocument, asElem.Handle);
                                     }
@@ -160,7 +160,7 @@ namespace Autodesk.SteelConnections.ASIFC
                         var mappings = new List<ConversionMapping>();
 
                         int i = 0;
-                        using (var ta = new DocumentAccess(asDocument, true))
+                        using (var access = new DocumentAccess(asDocument, true))
                         {
                             // Open the entities for write in the document for fabrication attribute operations.
                             foreach (var entity in dbInstancesGenerated)
@@ -168,14 +168,14 @@ namespace Autodesk.SteelConnections.ASIFC
                                 if (entity.Value != null)
                                 {
                                     i++;
-                                    var cm = new ConversionMapping(entity.Key, entity.Value, rvtDocument, exporterIFC);
-                                    mappings.Add(cm);
+                                    var mapping = new ConversionMapping(entity.Key, entity.Value, rvtDocument, exporterIFC);
+                                    mappings.Add(mapping);
                                     
                                     statusBar.Set(string.Format("IFC Export: Processing Fabrication Elements: {0} of {1} (Element ID: {2})",
-                                        i, dbInstancesGenerated.Count, cm.ElementId));
+                                        i, dbInstancesGenerated.Count, mapping.ElementId));
                                 }
                             }
-                            ta.Commit();
+                            access.Commit();
                         }
                         statusBar.Set("IFC Export: Finishing Fabrication Elements export...");
 
@@ -291,8 +291,8 @@ namespace Autodesk.SteelConnections.ASIFC
             uint interval = EbInstanceModel.EarlyBindingInstanceModel.Interval;
             for (uint i = interval; i <= EbInstanceModel.EarlyBindingInstanceModel.Index; i += interval)
             {
-                object o = EbInstanceModel.EarlyBindingInstanceModel.Get(i);
-                if (o is IFC2X3.IfcRelationship rel)
+                object instance = EbInstanceModel.EarlyBindingInstanceModel.Get(i);
+                if (instance is IFC2X3.IfcRelationship rel)
                 {
                     IFCAnyHandle element = GetHandleFromCache(rel.EIN);
                     if (element == null)
