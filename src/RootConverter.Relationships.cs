@@ -380,7 +380,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
 
             if (rel.RelatedElement != null)
             {
-                var attributeHandle = ((IfcProduct)rel.RelatedElement).ToIFCAnyHandle();
+                var attributeHandle = rel.RelatedElement.ToIFCAnyHandle();
                 if (!IFCAnyHandleUtil.IsNullOrHasNoValue(attributeHandle))
                 {
                     IFCAnyHandleUtil.SetAttribute(handle, "RelatedElement",
@@ -490,7 +490,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
                 var attributeList = new List<IFCAnyHandle>();
                 foreach (IfcElement x in rel.RealizingElements)
                 {
-                    var attributeHandle = ((IfcProduct)x).ToIFCAnyHandle();
+                    var attributeHandle = x.ToIFCAnyHandle();
                     if (!IFCAnyHandleUtil.IsNullOrHasNoValue(attributeHandle))
                     {
                         attributeList.Add(attributeHandle);
@@ -596,7 +596,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
 
             if (rel.RealizingElement != null)
             {
-                var attributeHandle = ((IfcProduct)rel.RealizingElement).ToIFCAnyHandle();
+                var attributeHandle = rel.RealizingElement.ToIFCAnyHandle();
                 if (!IFCAnyHandleUtil.IsNullOrHasNoValue(attributeHandle))
                 {
                     IFCAnyHandleUtil.SetAttribute(handle, "RealizingElement",
@@ -665,7 +665,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
                 );
             if (rel.RelatingElement != null)
             {
-                var attributeHandle = ((IfcProduct)rel.RelatingElement).ToIFCAnyHandle();
+                var attributeHandle = rel.RelatingElement.ToIFCAnyHandle();
                 if (!IFCAnyHandleUtil.IsNullOrHasNoValue(attributeHandle))
                 {
                     IFCAnyHandleUtil.SetAttribute(handle, "RelatingElement",

@@ -313,15 +313,14 @@ namespace Autodesk.SteelConnections.ASIFC.Converters {
             }
 
             if (rel.RelatingElement != null) {
-                // The explicit cast to IfcProduct makes the product overload of ToIFCAnyHandle
-                // handle the element.
-                var relEle = ToIFCAnyHandle((IfcProduct)rel.RelatingElement);
+                // With no guid to pass, the element goes through the product overload of ToIFCAnyHandle.
+                var relEle = rel.RelatingElement.ToIFCAnyHandle();
                 if (!IFCAnyHandleUtil.IsNullOrHasNoValue(relEle))
                     IFCAnyHandleUtil.SetAttribute(handle, "RelatingElement", relEle);
             }
 
             if (rel.RelatedElement != null) {
-                var relEle = ToIFCAnyHandle((IfcProduct)rel.RelatedElement);
+                var relEle = rel.RelatedElement.ToIFCAnyHandle();
                 if (!IFCAnyHandleUtil.IsNullOrHasNoValue(relEle))
                     IFCAnyHandleUtil.SetAttribute(handle, "RelatedElement", relEle);
             }

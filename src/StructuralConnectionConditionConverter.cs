@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB.IFC;
-using Autodesk.SteelConnections.ASIFC;
 using IFC2X3;
-using EbInstanceModel;
 using Revit.IFC.Common.Utility;
 
 namespace Autodesk.SteelConnections.ASIFC.Converters;
@@ -51,15 +49,15 @@ public static class StructuralConnectionConditionConverter
         result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcSlippageConnectionCondition);
         if (condition.SlippageX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "SlippageX", ((REAL)condition.SlippageX).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(result, "SlippageX", condition.SlippageX.Value.ToScaledLength());
         }
         if (condition.SlippageY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "SlippageY", ((REAL)condition.SlippageY).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(result, "SlippageY", condition.SlippageY.Value.ToScaledLength());
         }
         if (condition.SlippageZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "SlippageZ", ((REAL)condition.SlippageZ).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(result, "SlippageZ", condition.SlippageZ.Value.ToScaledLength());
         }
         condition.SetStructuralConnectionCondition(result);
         ASExporter.RegisterToCache(condition.EIN, result);
@@ -79,27 +77,27 @@ public static class StructuralConnectionConditionConverter
         result = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, global::Revit.IFC.Common.Enums.IFCEntityType.IfcFailureConnectionCondition);
         if (condition.TensionFailureX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureX", ((REAL)condition.TensionFailureX).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureX", condition.TensionFailureX.Value);
         }
         if (condition.TensionFailureY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureY", ((REAL)condition.TensionFailureY).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureY", condition.TensionFailureY.Value);
         }
         if (condition.TensionFailureZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureZ", ((REAL)condition.TensionFailureZ).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "TensionFailureZ", condition.TensionFailureZ.Value);
         }
         if (condition.CompressionFailureX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureX", ((REAL)condition.CompressionFailureX).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureX", condition.CompressionFailureX.Value);
         }
         if (condition.CompressionFailureY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureY", ((REAL)condition.CompressionFailureY).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureY", condition.CompressionFailureY.Value);
         }
         if (condition.CompressionFailureZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureZ", ((REAL)condition.CompressionFailureZ).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "CompressionFailureZ", condition.CompressionFailureZ.Value);
         }
         condition.SetStructuralConnectionCondition(result);
         ASExporter.RegisterToCache(condition.EIN, result);
@@ -110,7 +108,7 @@ public static class StructuralConnectionConditionConverter
     {
         if (null != condition.Name)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "Name", ((STRING)condition.Name).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "Name", condition.Name.Value);
         }
     }
 }

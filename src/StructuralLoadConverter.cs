@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB.IFC;
-using Autodesk.SteelConnections.ASIFC;
 using IFC2X3;
-using EbInstanceModel;
 using Revit.IFC.Common.Utility;
 
 namespace Autodesk.SteelConnections.ASIFC.Converters;
@@ -114,7 +112,7 @@ public static class StructuralLoadConverter
 
         if (load.WarpingMoment is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "WarpingMoment", ((REAL)load.WarpingMoment).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "WarpingMoment", load.WarpingMoment.Value);
         }
 
         load.SetStructuralLoadSingleForce(result);
@@ -138,27 +136,27 @@ public static class StructuralLoadConverter
 
         if (load.LinearForceX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "LinearForceX", ((REAL)load.LinearForceX).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "LinearForceX", load.LinearForceX.Value);
         }
         if (load.LinearForceY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "LinearForceY", ((REAL)load.LinearForceY).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "LinearForceY", load.LinearForceY.Value);
         }
         if (load.LinearForceZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "LinearForceZ", ((REAL)load.LinearForceZ).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "LinearForceZ", load.LinearForceZ.Value);
         }
         if (load.LinearMomentX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "LinearMomentX", ((REAL)load.LinearMomentX).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "LinearMomentX", load.LinearMomentX.Value);
         }
         if (load.LinearMomentY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "LinearMomentY", ((REAL)load.LinearMomentY).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "LinearMomentY", load.LinearMomentY.Value);
         }
         if (load.LinearMomentZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "LinearMomentZ", ((REAL)load.LinearMomentZ).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "LinearMomentZ", load.LinearMomentZ.Value);
         }
 
         load.SetStructuralLoad(result);
@@ -182,15 +180,15 @@ public static class StructuralLoadConverter
 
         if (load.PlanarForceX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "PlanarForceX", ((REAL)load.PlanarForceX).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "PlanarForceX", load.PlanarForceX.Value);
         }
         if (load.PlanarForceY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "PlanarForceY", ((REAL)load.PlanarForceY).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "PlanarForceY", load.PlanarForceY.Value);
         }
         if (load.PlanarForceZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "PlanarForceZ", ((REAL)load.PlanarForceZ).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "PlanarForceZ", load.PlanarForceZ.Value);
         }
 
         load.SetStructuralLoad(result);
@@ -238,7 +236,7 @@ public static class StructuralLoadConverter
 
         if (load.Distortion is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "Distortion", ((REAL)load.Distortion).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "Distortion", load.Distortion.Value);
         }
         load.SetStructuralLoadSingleDisplacement(result);
 
@@ -261,15 +259,15 @@ public static class StructuralLoadConverter
 
         if (load.DeltaT_Constant is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "DeltaT_Constant", ((REAL)load.DeltaT_Constant).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "DeltaT_Constant", load.DeltaT_Constant.Value);
         }
         if (load.DeltaT_Y is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "DeltaT_Y", ((REAL)load.DeltaT_Y).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "DeltaT_Y", load.DeltaT_Y.Value);
         }
         if (load.DeltaT_Z is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "DeltaT_Z", ((REAL)load.DeltaT_Z).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "DeltaT_Z", load.DeltaT_Z.Value);
         }
 
         load.SetStructuralLoad(result);
@@ -282,7 +280,7 @@ public static class StructuralLoadConverter
     {
         if (null != load.Name)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "Name", ((STRING)load.Name).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "Name", load.Name.Value);
         }
     }
 
@@ -290,27 +288,27 @@ public static class StructuralLoadConverter
     {
         if (load.ForceX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "ForceX", ((REAL)load.ForceX).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "ForceX", load.ForceX.Value);
         }
         if (load.ForceY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "ForceY", ((REAL)load.ForceY).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "ForceY", load.ForceY.Value);
         }
         if (load.ForceZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "ForceZ", ((REAL)load.ForceZ).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "ForceZ", load.ForceZ.Value);
         }
         if (load.MomentX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "MomentX", ((REAL)load.MomentX).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "MomentX", load.MomentX.Value);
         }
         if (load.MomentY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "MomentY", ((REAL)load.MomentY).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "MomentY", load.MomentY.Value);
         }
         if (load.MomentZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "MomentZ", ((REAL)load.MomentZ).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "MomentZ", load.MomentZ.Value);
         }
         load.SetStructuralLoad(handle);
     }
@@ -319,27 +317,27 @@ public static class StructuralLoadConverter
     {
         if (load.DisplacementX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "DisplacementX", ((REAL)load.DisplacementX).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(handle, "DisplacementX", load.DisplacementX.Value.ToScaledLength());
         }
         if (load.DisplacementY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "DisplacementY", ((REAL)load.DisplacementY).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(handle, "DisplacementY", load.DisplacementY.Value.ToScaledLength());
         }
         if (load.DisplacementZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "DisplacementZ", ((REAL)load.DisplacementZ).Value.ToScaledLength());
+            IFCAnyHandleUtil.SetAttribute(handle, "DisplacementZ", load.DisplacementZ.Value.ToScaledLength());
         }
         if (load.RotationalDisplacementRX is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "RotationalDisplacementRX", ((REAL)load.RotationalDisplacementRX).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "RotationalDisplacementRX", load.RotationalDisplacementRX.Value);
         }
         if (load.RotationalDisplacementRY is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "RotationalDisplacementRY", ((REAL)load.RotationalDisplacementRY).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "RotationalDisplacementRY", load.RotationalDisplacementRY.Value);
         }
         if (load.RotationalDisplacementRZ is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(handle, "RotationalDisplacementRZ", ((REAL)load.RotationalDisplacementRZ).Value);
+            IFCAnyHandleUtil.SetAttribute(handle, "RotationalDisplacementRZ", load.RotationalDisplacementRZ.Value);
         }
         load.SetStructuralLoad(handle);
     }

@@ -1,8 +1,5 @@
 using Autodesk.Revit.DB.IFC;
-using Autodesk.SteelConnections.ASIFC;
-using Autodesk.SteelConnections.ASIFC.Converters;
 using IFC2X3;
-using EbInstanceModel;
 using Revit.IFC.Common.Utility;
 
 namespace Autodesk.SteelConnections.ASIFC.Converters;
@@ -51,7 +48,7 @@ public static class SurfaceStyleShadingConverter
 
         if (style.Transparency is not null)
         {
-            IFCAnyHandleUtil.SetAttribute(result, "Transparency", ((REAL)style.Transparency).Value);
+            IFCAnyHandleUtil.SetAttribute(result, "Transparency", style.Transparency.Value);
         }
         object diffuseColour = style.DiffuseColour.ToIFCAnyHandle();
         if (diffuseColour is IFCAnyHandle ifcAnyHandle)
