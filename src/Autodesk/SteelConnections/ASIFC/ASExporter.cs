@@ -85,7 +85,7 @@ namespace Autodesk.SteelConnections.ASIFC
                             // The subelements have a category, but may be visbile and contain category parent that is not visible in this view.
                             ICollection<ElementId> viewElementIds = viewElementsCollector.ToElementIds();
 
-                            using (FabricationReadOnlyTransaction tr = new FabricationReadOnlyTransaction(rvtDocument))
+                            using (new FabricationReadOnlyTransaction(rvtDocument))
                             {
                                 foreach (var asElem in elementsToExport)
                                 {
@@ -299,7 +299,6 @@ namespace Autodesk.SteelConnections.ASIFC
                     {
                         try
                         {
-                            // Material association must not contain physical elements
                             var propAssociation = rel as IFC2X3.IfcRelDefinesByProperties;
                             if (propAssociation != null &&
                                 propAssociation.RelatingPropertyDefinition != null &&
@@ -311,12 +310,13 @@ namespace Autodesk.SteelConnections.ASIFC
                             {
                                 continue;
                             }
+                            // Material association must not contain physical elements
                             var materialAssociation = rel as IFC2X3.IfcRelAssociatesMaterial;
                             if (materialAssociation != null)
                             {
                                 materialAssociation.RelatedObjects.RemoveAll(xx => (xx is IFC2X3.IfcBeam || xx is IFC2X3.IfcColumn || xx is IFC2X3.IfcMember));
                             }
-                            element = RootConverter.ToIFCAnyHandle(rel);
+                            RootConverter.ToIFCAnyHandle(rel);
                         }
                         catch { }
                     }
