@@ -6,7 +6,7 @@
  * adds, fill the inherited attributes through SetElement, SetEdgeFeature or SetObject, then
  * register the handle under the EIN. Converters for broader types first test whether the object is
  * a more specific subtype and hand it to that subtype's converter, so the entity written is always
- * the narrowest type the shown code knows. Length attributes go through ToScaledLength before they
+ * the narrowest type these converters know. Length attributes go through ToScaledLength before they
  * are written, and other values are written as stored.
  */
 using IFC2X3;

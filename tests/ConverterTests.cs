@@ -539,9 +539,9 @@ namespace ASIFC.Tests
     }
 
     /// <summary>
-    /// The slips mended in the first commit's converters, each through its family's public converter.
+    /// Faults once found in the converters, each checked through its family's public converter.
     /// </summary>
-    public class MendedSlipTests : ConverterTestBase
+    public class ConverterRegressionTests : ConverterTestBase
     {
         [Fact]
         public void GeneralProfileProperties_AreWrittenAsGeneralProfileProperties()

@@ -14,7 +14,7 @@ using Xunit;
 namespace ASIFC.Tests
 {
     /// <summary>
-    /// The export job through ASExporter.ExportASElements: what it writes, when it writes nothing,
+    /// The export through ASExporter.ExportASElements: what it writes, when it writes nothing,
     /// the state it leaves, and the unit its lengths are written in.
     /// </summary>
     public class ExportTests : TestBase
