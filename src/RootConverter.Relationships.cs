@@ -4,7 +4,7 @@ using Autodesk.Revit.DB.IFC;
 using EbInstanceModel;
 using IFC2X3;
 using Revit.IFC.Common.Utility;
-using enums = Revit.IFC.Common.Enums;
+using Revit.IFC.Common.Enums;
 
 
 namespace Autodesk.SteelConnections.ASIFC.Converters
@@ -21,7 +21,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelAssociatesProfileProperties
+                IFCEntityType.IfcRelAssociatesProfileProperties
                 );
             IFCData attribute;
 
@@ -70,7 +70,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelAssociatesAppliedValue
+                IFCEntityType.IfcRelAssociatesAppliedValue
                 );
             if (rel.RelatingAppliedValue != null)
             {
@@ -101,7 +101,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelAssociatesApproval
+                IFCEntityType.IfcRelAssociatesApproval
                 );
             var attributeHandle = rel.RelatingApproval.ToIFCAnyHandle();
             if (!IFCAnyHandleUtil.IsNullOrHasNoValue(attributeHandle))
@@ -129,7 +129,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelAssociatesConstraint
+                IFCEntityType.IfcRelAssociatesConstraint
                 );
             if (rel.Intent != null)
             {
@@ -174,7 +174,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
 
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelDefines
+                IFCEntityType.IfcRelDefines
                 );
             SetRelDefines(rel, handle);
 
@@ -200,7 +200,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
 
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelDefinesByProperties
+                IFCEntityType.IfcRelDefinesByProperties
                 );
             SetRelDefinesByProperties(rel, handle);
 
@@ -221,7 +221,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelDefinesByType
+                IFCEntityType.IfcRelDefinesByType
                 );
             var attributeHandle = rel.RelatingType.ToIFCAnyHandle();
             if (!IFCAnyHandleUtil.IsNullOrHasNoValue(attributeHandle))
@@ -249,7 +249,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelOverridesProperties
+                IFCEntityType.IfcRelOverridesProperties
                 );
             if (rel.OverridingProperties != null && rel.OverridingProperties.Count > 0)
             {
@@ -345,7 +345,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
 
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelConnects
+                IFCEntityType.IfcRelConnects
                 );
             SetRoot(rel, handle, null);
 
@@ -366,7 +366,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelConnectsPortToElement
+                IFCEntityType.IfcRelConnectsPortToElement
                 );
             if (rel.RelatingPort != null)
             {
@@ -407,7 +407,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelSequence
+                IFCEntityType.IfcRelSequence
                 );
             var attributeHandle = rel.RelatingProcess.ToIFCAnyHandle();
             if (!IFCAnyHandleUtil.IsNullOrHasNoValue(attributeHandle))
@@ -462,7 +462,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
 
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelConnectsElements
+                IFCEntityType.IfcRelConnectsElements
                 );
             SetRelConnectsElements(rel, handle);
 
@@ -483,7 +483,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelConnectsWithRealizingElements
+                IFCEntityType.IfcRelConnectsWithRealizingElements
                 );
             if (rel.RealizingElements != null)
             {
@@ -527,7 +527,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelConnectsPathElements
+                IFCEntityType.IfcRelConnectsPathElements
                 );
             if (rel.RelatingPriorities != null && rel.RelatingPriorities.Count > 0)
             {
@@ -572,7 +572,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelConnectsPorts
+                IFCEntityType.IfcRelConnectsPorts
                 );
             if (rel.RelatingPort != null)
             {
@@ -623,7 +623,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelConnectsStructuralActivity
+                IFCEntityType.IfcRelConnectsStructuralActivity
                 );
             var attributeHandle = rel.RelatingElement.ToIFCAnyHandle();
             if (!IFCAnyHandleUtil.IsNullOrHasNoValue(attributeHandle))
@@ -661,7 +661,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
            
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelConnectsStructuralElement
+                IFCEntityType.IfcRelConnectsStructuralElement
                 );
             if (rel.RelatingElement != null)
             {
@@ -707,7 +707,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
 
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelConnectsStructuralMember
+                IFCEntityType.IfcRelConnectsStructuralMember
                 );
             SetRelConnectsStructuralMember(rel, handle);
 
@@ -728,7 +728,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             }
             var handle = IFCAnyHandleUtil.CreateInstance(
                 ASExporter.EDMFile,
-                enums.IFCEntityType.IfcRelConnectsWithEccentricity
+                IFCEntityType.IfcRelConnectsWithEccentricity
                 );
             if (rel.ConnectionConstraint != null)
             {
