@@ -1,4 +1,3 @@
-using EbInstanceModel;
 using IFC2X3;
 using Revit.IFC.Common.Utility;
 using Revit.IFC.Common.Enums;

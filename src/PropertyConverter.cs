@@ -1,4 +1,3 @@
-using EbInstanceModel;
 using IFC2X3;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,11 +2,8 @@ using IFC2X3;
 
 using Autodesk.Revit.DB.IFC;
 
-using Autodesk.Revit.DB;
-
 using Revit.IFC.Common.Utility;
 using Revit.IFC.Common.Enums;
-
 
 namespace Autodesk.SteelConnections.ASIFC.Converters
 {

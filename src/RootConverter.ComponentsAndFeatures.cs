@@ -13,7 +13,6 @@ using IFC2X3;
 using Autodesk.Revit.DB.IFC;
 using Revit.IFC.Common.Enums;
 using Revit.IFC.Common.Utility;
-using Revit.IFC.Export.Utility;
 
 namespace Autodesk.SteelConnections.ASIFC.Converters
 {

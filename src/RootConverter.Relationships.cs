@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.IFC;
-using EbInstanceModel;
 using IFC2X3;
 using Revit.IFC.Common.Utility;
 using Revit.IFC.Common.Enums;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Revit.IFC.Common.Utility;
 using Revit.IFC.Common.Enums;
-using Revit.IFC.Export.Utility;
 using Autodesk.Revit.DB.IFC;
 using IFC2X3;
 

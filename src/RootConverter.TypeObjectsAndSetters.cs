@@ -10,9 +10,7 @@
  */
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.IFC;
-using EbInstanceModel;
 using IFC2X3;
 using Revit.IFC.Common.Enums;
 using Revit.IFC.Common.Utility;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.IO;
 
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.CADLink.Database;
@@ -14,8 +13,6 @@ using Autodesk.SteelConnectionsDB;
 using Autodesk.SteelConnectionsDB.Utils;
 
 using IFC = IFCPlugin.IFC;
-
-using IfcRoot = IFC2X3.IfcRoot;
 
 using Revit.IFC.Common.Utility;
 using Revit.IFC.Export.Utility;
