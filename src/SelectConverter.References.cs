@@ -112,7 +112,7 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             if (value is IfcStructuralItem item)
                 return item.ToIFCAnyHandle();
             if (value is IfcElement element)
-                return element.ToIFCAnyHandle((string)null);
+                return element.ToIFCAnyHandle(null);
 
             return null;
         }

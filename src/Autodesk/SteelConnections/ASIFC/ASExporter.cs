@@ -14,7 +14,6 @@ using Autodesk.SteelConnectionsDB.Utils;
 
 using IFC = IFCPlugin.IFC;
 
-using Revit.IFC.Common.Utility;
 using Revit.IFC.Export.Utility;
 
 namespace Autodesk.SteelConnections.ASIFC

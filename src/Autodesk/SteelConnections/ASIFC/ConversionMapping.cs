@@ -34,7 +34,7 @@ namespace Autodesk.SteelConnections.ASIFC
 
             if (instance is IfcProduct product)
             {
-                GetWorldPlacement(product.ObjectPlacement, out double[] origin, out double[][] axes);
+                GetWorldPlacement(product.ObjectPlacement, out double[] origin, out _);
                 Elevation = origin[2].ToScaledLength();
             }
         }
