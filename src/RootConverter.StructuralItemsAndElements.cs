@@ -17,10 +17,10 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             handle = IFCAnyHandleUtil.CreateInstance(ASExporter.EDMFile, IFCEntityType.IfcStructuralPlanarActionVarying);
             if(action.VaryingAppliedLoadLocation != null)
             {
-                var ratioHandle = action.VaryingAppliedLoadLocation.ToIFCAnyHandle();
-                if(!IFCAnyHandleUtil.IsNullOrHasNoValue(ratioHandle))
+                var locationHandle = action.VaryingAppliedLoadLocation.ToIFCAnyHandle();
+                if(!IFCAnyHandleUtil.IsNullOrHasNoValue(locationHandle))
                 {
-                    IFCAnyHandleUtil.SetAttribute(handle, "VaryingAppliedLoadLocation", ratioHandle);
+                    IFCAnyHandleUtil.SetAttribute(handle, "VaryingAppliedLoadLocation", locationHandle);
                 }
             }
             if(action.SubsequentAppliedLoads != null && action.SubsequentAppliedLoads.Count > 0)

@@ -101,11 +101,11 @@ namespace Autodesk.SteelConnections.ASIFC.Converters
             if (quantity.Quantities != null && quantity.Quantities.Count > 0)
             {
                 List<Autodesk.Revit.DB.IFC.IFCAnyHandle> quantities = new List<Autodesk.Revit.DB.IFC.IFCAnyHandle>();
-                foreach (IFC2X3.IfcPhysicalQuantity prop in quantity.Quantities)
+                foreach (IFC2X3.IfcPhysicalQuantity physicalQuantity in quantity.Quantities)
                 {
-                    var propHandle = PhysicalQuantityConverter.ToIFCAnyHandle(prop);
-                    if (!IFCAnyHandleUtil.IsNullOrHasNoValue(propHandle))
-                        quantities.Add(propHandle);
+                    var quantityHandle = PhysicalQuantityConverter.ToIFCAnyHandle(physicalQuantity);
+                    if (!IFCAnyHandleUtil.IsNullOrHasNoValue(quantityHandle))
+                        quantities.Add(quantityHandle);
                 }
                 if (quantities.Count > 0)
                     IFCAnyHandleUtil.SetAttribute(handle, "Quantities", quantities);
